@@ -34,7 +34,7 @@ public static class Commands
                 default: Host.Log("unknown command: " + w[0]); break;
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is NullReferenceException)
+        catch (Exception e)
         {
             Host.Log("cannot run '" + line.Trim() + "': " + e.Message);
         }
