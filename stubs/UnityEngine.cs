@@ -217,11 +217,11 @@ namespace UnityEngine
     public class AudioClip : Object { }
     public class Sprite : Object { }
 
+    /// <summary>Plain: nothing is played.</summary>
     public class AudioSource : Behaviour
     {
         public float volume = 1;
-        public AudioClip lastPlayed;
-        public void PlayOneShot(AudioClip clip) => lastPlayed = clip;
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public struct Ray
