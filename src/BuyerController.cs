@@ -56,20 +56,20 @@ public class BuyerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Counts up 100 per frame until cashAmount passes x, e.g. x = 500 shows 0, 100 ... 500 and
-        // stops at 600.
+        // Counts up 100 per frame until cashAmount reaches x, e.g. x = 500 shows 0, 100 ... 500 and
+        // stops at 500.
         if (increase == true)
         {
-            if (cashAmount <= x)
+            if (cashAmount < x)
             {
                 GameManager.obj.GetComponent<AudioSource>().PlayOneShot(inc);
+                cashAmount = Math.Min(cashAmount + 100, x);
                 cash.GetComponent<Text>().text = string.Empty + cashAmount + " $";
-                cashAmount += 100;
                 increase = true;
             }
         }
         // Fires every frame once the count reaches 500, so completeMission is queued again each
-        // frame and the saved cash is the final counted value.
+        // frame and the saved cash is the amount withdrawn once the count ends.
         if (cashAmount >= 500)
         {
             PlayerPrefs.SetInt("cash", cashAmount);

@@ -127,6 +127,8 @@ public class GameTests
             Run("click Player enterCode " + digit);
         Run("click Player Enter", "click Player EnterAmount 500", "click Player Enter", "wait 3");
         Completed();
+        Assert.Equal("500 $", Text("cash"));
+        Assert.Equal(500, PlayerPrefs.GetInt("cash"));
         Assert.Equal(1, PlayerPrefs.GetInt("UnlockedLevels"));
     }
 
