@@ -36,8 +36,7 @@ public class buyerControlcart2 : MonoBehaviour
 
             things[thingNumber].GetComponent<Animation>().Play("obj"+ thingNumber);
             things[thingNumber].GetComponent<fadeColor>().enabled = false;
-            // thingNumber*2%2 is always 0, so a right-side pick always shows OnHand[0].
-            OnHand[thingNumber*2%2].SetActive(true);
+            OnHand[thingNumber].SetActive(true);
             // Invoke finds the method by its string name, so renaming backControls breaks the
             // call.
             Invoke("backControls", 2.0f);

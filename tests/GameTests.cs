@@ -297,7 +297,9 @@ public class GameTests
         Play(8);
         Run("walk Player rightWali", "wait 0.5");
         Assert.True(Obj("things0").transform.localScale.x > 1);
-        Run("tap things0", "wait 2", "tap things1", "wait 2", "walk Player Destination", "wait 2");
+        Run("tap things0", "wait 2", "tap things1");
+        Assert.True(Active("OnHand1"));
+        Run("wait 2", "walk Player Destination", "wait 2");
         Completed();
     }
 
