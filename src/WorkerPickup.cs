@@ -50,6 +50,10 @@ public class WorkerPickup : MonoBehaviour
             Invoke("controlBack", 2.0f);
             actionState = 2; 
         }
+        if (demo) {
+            distance = Vector3.Distance (gameObject.transform.position, thingsForDemo[thingNumber].transform.position);
+            print (distance);
+        }
         // A distance of exactly 1.86 matches neither this branch nor the placement branch, so the
         // pick is dropped without showing the message.
         if (distance > 1.86f && GameManager.isDemoPick) {
@@ -86,12 +90,6 @@ public class WorkerPickup : MonoBehaviour
         } else {
             GameManager.isDemoPick = false;
         }
-        if (demo) {
-            // This is computed after the checks above, so they use the previous frame's distance.
-            distance = Vector3.Distance (gameObject.transform.position, thingsForDemo[thingNumber].transform.position);
-            print (distance);
-        }
-
     }
 
     void fadeout () {

@@ -242,7 +242,7 @@ public class GameTests
     public void PicksFromAfarShowTheMessageAndDoNotPick()
     {
         Play(3);
-        Run("walk Player Right", "tap thingsOnFloor0", "wait 2.5", "tap thingsForDemo0");
+        Run("walk Player Right", "tap thingsOnFloor0", "wait 2", "tap thingsForDemo0");
         Assert.True(Active("msg"));
         Run("wait 2");
         Assert.False(Active("thingsOnReck0"));
