@@ -40,6 +40,7 @@ public class BuyerController : MonoBehaviour
     public AudioClip inc;
 
     int once = 1;
+    bool completing;
     // Start is called before the first frame update
     void Start()
     {
@@ -68,10 +69,11 @@ public class BuyerController : MonoBehaviour
                 increase = true;
             }
         }
-        // Fires every frame once the count reaches 500, so completeMission is queued again each
-        // frame and the saved cash is the amount withdrawn once the count ends.
-        if (cashAmount >= 500)
+        // Fires once, when the count reaches 500; completeMission saves the amount withdrawn once
+        // the count ends.
+        if (cashAmount >= 500 && !completing)
         {
+            completing = true;
             PlayerPrefs.SetInt("cash", cashAmount);
             Invoke("completeMission", 2.0f);
         }
@@ -192,8 +194,8 @@ public class BuyerController : MonoBehaviour
     }
 
     /// <summary>
-    /// In the amount stage an empty entry keeps the previous x, so Enter with no digits reuses the
-    /// last parsed amount.
+    /// In the amount stage an empty entry counts as out of range, so Enter with no digits takes
+    /// nothing off the balance.
     /// </summary>
     public void Enter()
     {
@@ -210,7 +212,7 @@ public class BuyerController : MonoBehaviour
             }
 
             // Accepted amounts 500 to 3000 inclusive; the count-up in Update then runs up to x.
-            if (x <= 3000 && x >= 500)
+            if (code2.Length > 0 && x <= 3000 && x >= 500)
             {
                 balance -= x;
                 GameManager.obj.EnablerDisabler(money, true);
@@ -314,10 +316,12 @@ public class BuyerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Empties both code2 and the builder; code2 ends as an empty string, not null.
+    /// Empties code2 and the builder, and sets the digit count i back to 0; code2 ends as an empty
+    /// string, not null.
     /// </summary>
     void nulling()
     {
+        i = 0;
         code2 = null;
         code2 = sb.Replace(sb.ToString(), null).ToString();
     }

@@ -143,6 +143,7 @@ public class GameTests
         Run("click Player Enter");
         Assert.True(Active("msg"));
         Assert.Equal("", Text("codeField"));
+        Run("click Player enterCode 1", "click Player Exit");
         foreach (char digit in pin + "7")
             Run("click Player enterCode " + digit);
         Run("click Player ClearCode");
@@ -154,9 +155,17 @@ public class GameTests
         Run("click Player EnterAmount 3500", "click Player Enter");
         Assert.True(Active("range"));
         Assert.False(Active("money"));
+        Run("click Player EnterAmount 500", "click Player otherAmount");
+        foreach (char digit in "30000")
+            Run("click Player enterCode " + digit);
+        Run("click Player ClearCode");
+        Assert.Equal("3000", Text("amountField"));
         Run("click Player EnterAmount 3000", "click Player Enter");
         Assert.False(Active("range"));
         Assert.True(Active("money"));
+        // An empty Enter after the withdrawal takes nothing off, and the next amount is taken.
+        Run("click Player Enter", "click Player EnterAmount 500", "click Player Enter");
+        Assert.Equal("Balance76500", Text("balanceField"));
     }
 
     [Fact]
