@@ -130,8 +130,8 @@ public class SalesManScript : MonoBehaviour
 	}
 	public void onOperatorEnter(string op)
 	{
-		// Clears the digit buffer so the next number starts fresh. number1 keeps its value unless
-		// the operator is "+".
+		// Clears the digit buffer and its count so the next number starts fresh. number1 keeps its
+		// value unless the operator is "+".
 		nulling ();
 		switch (op) {
 		case "+":
@@ -148,6 +148,7 @@ public class SalesManScript : MonoBehaviour
 			// character.
 			code2 = sb.Replace (sb.ToString (), code2.Remove (code2.Length - 1)).ToString ();
 			calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code2;
+			number1 = code2.Length > 0 ? int.Parse (code2) : 0;
 			count--;
 		}
 	}
@@ -155,7 +156,7 @@ public class SalesManScript : MonoBehaviour
 	{
 		calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code2;
 		animationPlayer (gameObject, "codeEntering");
-		if (code2 != null) {
+		if (!string.IsNullOrEmpty (code2)) {
 			nulling ();
 			// A correct price hides that cart item and ticks its slot on the calculator. After the
 			// second item, sum is forced to 250.
@@ -188,6 +189,7 @@ public class SalesManScript : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty (code2)) {
 			code2 = null;
+			count = 0;
 			// Replacing the whole content with null leaves the builder empty.
 			code2 = sb.Replace (sb.ToString (), (string)null).ToString ();
 		}

@@ -118,8 +118,7 @@ public class SalesManScript2 : MonoBehaviour
             count++;
             code2 = sb.Append(digit).ToString();
             calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code2;
-            // number1 keeps the last parsed value even after the entry is cleared, and onEqual
-            // compares against it.
+            // onClear parses number1 again from what is left, and onEqual compares against it.
             number1 = int.Parse(code2.ToString());
         }
     }
@@ -132,8 +131,9 @@ public class SalesManScript2 : MonoBehaviour
                 animationPlayer(gameObject, "codeEntering");
                 calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code2;
                 print(code2);
-                // code2 is null until the first digit, so Equal before any typing does nothing.
-                if (code2 != null)
+                // code2 is null or empty until a digit is typed, so Equal with nothing typed does
+                // nothing.
+                if (!string.IsNullOrEmpty(code2))
                 {
                     nulling();
                     // A match hides the item and ticks its calculator row; the second match sets
@@ -180,6 +180,7 @@ public class SalesManScript2 : MonoBehaviour
                 // null or empty.
                 code2 = sb.Replace(sb.ToString(), code2.Remove(code2.Length - 1, 1)).ToString();
                 calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code2;
+                number1 = code2.Length > 0 ? int.Parse(code2) : 0;
                 count--;
             }
         }
@@ -229,6 +230,7 @@ public class SalesManScript2 : MonoBehaviour
         if (code2.Length != 0)
         {
             code2 = null;
+            count = 0;
             code2 = sb.Replace(sb.ToString(), null).ToString();
         }
     }

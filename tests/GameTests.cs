@@ -36,10 +36,13 @@ public class GameTests
 
     static void Completed() => Assert.True(Active("LevelCompleteDialouge"));
 
-    static void Price(string price)
+    /// <summary>Types the digits, presses clear the given number of times, then equals.</summary>
+    static void Price(string digits, int clears = 0)
     {
-        foreach (char digit in price)
+        foreach (char digit in digits)
             Run("click Player onDigitEnter " + digit);
+        for (int i = 0; i < clears; i++)
+            Run("click Player onClear");
         Run("click Player onEqual");
     }
 
@@ -210,9 +213,10 @@ public class GameTests
         Assert.False(Active("joyStick"));
         Run("wait 9");
         Assert.Equal("100$", Text("cartThings2"));
-        Price("100");
+        Price("1000", 1);
+        Run("click Player onEqual");
         Assert.Equal("150$", Text("cartThings2"));
-        Price("150");
+        Price("15000", 2);
         Run("click Player onOk", "wait 4");
         Completed();
         Assert.Equal(0, PlayerPrefs.GetInt("cash"));
@@ -317,8 +321,9 @@ public class GameTests
     {
         Play(9);
         Run("wait 9");
-        Price("140");
-        Price("100");
+        Price("1400", 1);
+        Run("click Player onEqual");
+        Price("10000", 2);
         Run("click Player onOk", "wait 4");
         Assert.True(Active("LevelCompleteDialougeFinal"));
         Assert.Equal("1260$", Text("cashText"));
