@@ -581,7 +581,7 @@ public class GameManager : MonoBehaviour
 
 						break;
 					case 3:
-						timerObj.GetComponent<timeReverse>().setTime(3, 30);
+						timerObj.GetComponent<timeReverse>().setTime(3, 59);
 						controls (true, true);
 
 						break;

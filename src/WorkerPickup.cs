@@ -94,6 +94,10 @@ public class WorkerPickup : MonoBehaviour
 
     void fadeout () {
         iTween.FadeTo(msg, iTween.Hash("alpha", 0, "time", 0.3));
+        Invoke("msgOff", 0.3f);
+    }
+
+    void msgOff () {
         msg.SetActive(false);
     }
 

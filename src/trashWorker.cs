@@ -126,7 +126,12 @@ public class trashWorker : MonoBehaviour
     private void fadeout()
     {
         iTween.FadeTo(msg, iTween.Hash("alpha", 0, "time", 0.3));
-        // The object is hidden right away, so the 0.3 s fade-out started just above is not seen.
+        // The object is hidden once the 0.3 s fade-out has played.
+        Invoke("msgOff", 0.3f);
+    }
+
+    private void msgOff()
+    {
         msg.SetActive(false);
     }
 
