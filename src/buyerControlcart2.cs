@@ -49,9 +49,8 @@ public class buyerControlcart2 : MonoBehaviour
             setIkTarget(things[thingNumber].transform, cartHand[0].transform, things[thingNumber].transform);
             things[thingNumber].GetComponent<Animation>().Play("obj" + thingNumber);
             things[thingNumber].GetComponent<fadeColor>().enabled = false;
-            // For thingNumber 0 this is (0+2)%4 = 2, and for 1 it is 7%4 = 3, so left-side picks
-            // show OnHand[2] then OnHand[3].
-            OnHand[(thingNumber * 5 + 2) % 4].SetActive(true);
+            // Left-side picks show OnHand[2] then OnHand[3].
+            OnHand[thingNumber + 2].SetActive(true);
 
 
             Invoke("backControls", 2.0f);

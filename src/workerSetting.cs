@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Each level runs in this order: open door 0 (step 0), then door 1 (step 1). From step 2, each of
+/// The level runs in this order: open door 0 (step 0), then door 1 (step 1). From step 2, each of
 /// three items is taken from the cart, carried to frigeDoorStep and placed. thingNumber counts the
 /// items from 0 to 2.
 /// </summary>
@@ -203,7 +203,7 @@ public class workerSetting : MonoBehaviour
     void OnTriggerStay (Collider col) {
         // This runs on every physics step while the worker is inside, so the pose and cameras are
         // reapplied each time until step leaves 0..1.
-        if (col.gameObject.name == "frigeDoorStep" && step <= 1 && step <= 1) {
+        if (col.gameObject.name == "frigeDoorStep" && step <= 1) {
             GameManager.obj.controls(false, false);
             GameManager.obj.fadeIn(0.3f);
             transform.position = col.gameObject.transform.position;
