@@ -208,7 +208,7 @@ public class BuyerController : MonoBehaviour
             {
                 // Digits only reach here, but five digits still fit int; any out-of-range value
                 // falls to the range message.
-                x = int.Parse(code2.ToString());
+                x = int.Parse(code2);
             }
 
             // Accepted amounts 500 to 3000 inclusive; the count-up in Update then runs up to x.
@@ -322,7 +322,6 @@ public class BuyerController : MonoBehaviour
     void nulling()
     {
         i = 0;
-        code2 = null;
         code2 = sb.Replace(sb.ToString(), null).ToString();
     }
     void animationPlayer(GameObject gb, string name)

@@ -125,7 +125,7 @@ public class SalesManScript : MonoBehaviour
 				count++;
 				code2 = sb.Append (digit).ToString ();
 				calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code2;
-				number1 = int.Parse(code2.ToString());
+				number1 = int.Parse(code2);
 			}
 	}
 	public void onOperatorEnter(string op)
@@ -188,10 +188,9 @@ public class SalesManScript : MonoBehaviour
 	private void nulling()
 	{
 		if (!string.IsNullOrEmpty (code2)) {
-			code2 = null;
 			count = 0;
 			// Replacing the whole content with null leaves the builder empty.
-			code2 = sb.Replace (sb.ToString (), (string)null).ToString ();
+			code2 = sb.Replace (sb.ToString (), null).ToString ();
 		}
 
 	}

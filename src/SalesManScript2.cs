@@ -119,7 +119,7 @@ public class SalesManScript2 : MonoBehaviour
             code2 = sb.Append(digit).ToString();
             calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code2;
             // onClear parses number1 again from what is left, and onEqual compares against it.
-            number1 = int.Parse(code2.ToString());
+            number1 = int.Parse(code2);
         }
     }
     public void onEqual()
@@ -229,7 +229,6 @@ public class SalesManScript2 : MonoBehaviour
         // Throws when code2 is null; callers check or catch first.
         if (code2.Length != 0)
         {
-            code2 = null;
             count = 0;
             code2 = sb.Replace(sb.ToString(), null).ToString();
         }
