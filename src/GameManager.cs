@@ -33,15 +33,15 @@ public class GameManager : MonoBehaviour
 	public GameObject noVideoDialouge;
 	public GameObject Dialog_Background;
 
-	private int l;
-	private int ul;
+	private int levelNo;
+	private int unlockedLevels;
 	private timeReverse time;
 	private int b;
 	private bool timerWatch;
 	private bool Filler;
 	private int a = 1;
-	private int c = 1;
-	private int d = 1;
+	private int timeUpOnce = 1;
+	private int outcomeOnce = 1;
 
 	public static bool isDemoPick = false;
 	public static bool isPicked = false;
@@ -103,26 +103,26 @@ public class GameManager : MonoBehaviour
 		isDemoPick = false;
 		time = FindObjectOfType<timeReverse>();
 		controls(false,false);
-		// l indexes Players, the children of levels and the switches below, so it must lie within
-		// 0..9 and within those arrays.
-		l = PlayerPrefs.GetInt("LevelNo");
-		ul = PlayerPrefs.GetInt("UnlockedLevels");
-		setMainCamera(Players[l]);
-		setTargetmap(Players[l]);
-		levels.transform.GetChild(l).gameObject.SetActive(true);
+		// levelNo indexes Players, the children of levels and the switches below, so it must lie
+		// within 0..9 and within those arrays.
+		levelNo = PlayerPrefs.GetInt("LevelNo");
+		unlockedLevels = PlayerPrefs.GetInt("UnlockedLevels");
+		setMainCamera(Players[levelNo]);
+		setTargetmap(Players[levelNo]);
+		levels.transform.GetChild(levelNo).gameObject.SetActive(true);
 		EnablerDisabler(objectives,true);
 		anim(objectives,"dialogIn");
 		Dialog_Background.SetActive(true);
-		setTime(l);
+		setTime(levelNo);
 		selection = FindObjectOfType<selectObjects>();
 		float vol = PlayerPrefs.GetFloat("volume");
 		GetComponent<AudioSource>().volume = vol;
 	}
 	void Update()
 	{
-		// c gates this so the time-up dialog opens once. It is set to 2 here and in onOk, and only
-		// watchVideoButton("time") sets it back to 1.
-		if(timerObj.GetComponent<timeReverse>().isEnd() && c == 1)
+		// timeUpOnce gates this so the time-up dialog opens once. It is set to 2 here and in onOk,
+		// and only watchVideoButton("time") sets it back to 1.
+		if(timerObj.GetComponent<timeReverse>().isEnd() && timeUpOnce == 1)
 		{
 			
 			controls(false,false);
@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
 			watchVideoDialouge.SetActive(true);
 			anim(watchVideoDialouge,"dialogIn");
 			timerWatch = true;
-			c = 2;
+			timeUpOnce = 2;
 		}
 
 		if(Filler)
@@ -184,7 +184,7 @@ public class GameManager : MonoBehaviour
 	/// A 29-character text takes about 2 s. The close button becomes clickable only after the last
 	/// character.
 	/// </summary>
-	IEnumerator MyText1(string objectiveText)
+	IEnumerator typeObjective(string objectiveText)
 	{
 		for(int i = 0; i < objectiveText.Length; i++)
 		{
@@ -202,7 +202,7 @@ public class GameManager : MonoBehaviour
 		Time.timeScale = 1;
 		// Levels 2, 5 and 9 get only the touch pad; the other levels get joystick and touch pad.
 		// watchVideoButton repeats this split.
-		switch(l)
+		switch(levelNo)
 		{
 			case 0:
 			case 1:
@@ -250,11 +250,12 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting c here keeps the time-up dialog from opening again during the 0.5 s before the fail.
+	/// Setting timeUpOnce here keeps the time-up dialog from opening again during the 0.5 s before
+	/// the fail.
 	/// </summary>
 	public void onOk()
 	{
-		c = 2;
+		timeUpOnce = 2;
 		Invoke("onOkDelay",0.5f);
 	}
 
@@ -301,15 +302,15 @@ public class GameManager : MonoBehaviour
 	public void LevelFailed(bool value)
 	{
 		Dialog_Background.SetActive(true);
-		// d lets only the first outcome show. After a fail or completion, later LevelFailed or
-		// LevelComplete calls change nothing but the background. Loading the scene again creates a
-		// new instance with d back at 1.
-		if(d == 1)
+		// outcomeOnce lets only the first outcome show. After a fail or completion, later
+		// LevelFailed or LevelComplete calls change nothing but the background. Loading the scene
+		// again creates a new instance with outcomeOnce back at 1.
+		if(outcomeOnce == 1)
 		{
 			
 			GameManager.obj.miniMapOff(false);
 			
-			d++;
+			outcomeOnce++;
 			GetComponent <AudioSource>().PlayOneShot (DialougePopup);
 			Time.timeScale = 0;
 			EnablerDisabler(LevelFailedDialouge,value);
@@ -321,13 +322,13 @@ public class GameManager : MonoBehaviour
 	public void LevelComplete(bool value)
 	{
 		Dialog_Background.SetActive(true);
-		if(d == 1)
+		if(outcomeOnce == 1)
 		{
 			GameManager.obj.miniMapOff(false);
 			GetComponent <AudioSource>().PlayOneShot (DialougePopup);
 			Time.timeScale = 0;
-			d++;
-			if(l == 9)
+			outcomeOnce++;
+			if(levelNo == 9)
 			{
 				EnablerDisabler(LevelCompleteDialougeFinal,value);
 				anim(LevelCompleteDialougeFinal,"dialogIn");
@@ -338,12 +339,12 @@ public class GameManager : MonoBehaviour
 				anim(LevelCompleteDialouge,"dialogIn");
 			}
 			// Unlocks only when the level just finished is the highest unlocked one. Replaying an
-			// earlier level leaves UnlockedLevels and stars unchanged. Finishing level 3 with ul 3
-			// stores 4.
-			if(ul == l)
+			// earlier level leaves UnlockedLevels and stars unchanged. Finishing level 3 with
+			// unlockedLevels 3 stores 4.
+			if(unlockedLevels == levelNo)
 			{
-				PlayerPrefs.SetInt("UnlockedLevels",ul + 1);
-				PlayerPrefs.SetInt("stars",ul + 1);
+				PlayerPrefs.SetInt("UnlockedLevels",unlockedLevels + 1);
+				PlayerPrefs.SetInt("stars",unlockedLevels + 1);
 
 			}
 			controls(false,false);
@@ -388,8 +389,8 @@ public class GameManager : MonoBehaviour
 		Dialog_Background.SetActive(true);
 		Time.timeScale = 0;
 		GetComponent <AudioSource>().PlayOneShot (ButtonSound);
-		// l is zero-based, so index 0 shows as "Level 1".
-		PauseDialouge.transform.GetChild(0).GetComponent<Text>().text = "Level " + (l + 1);
+		// levelNo is zero-based, so index 0 shows as "Level 1".
+		PauseDialouge.transform.GetChild(0).GetComponent<Text>().text = "Level " + (levelNo + 1);
 		PauseDialouge.SetActive(true);
 		anim(PauseDialouge,"dialogIn");
 		GetComponent <AudioSource>().PlayOneShot (DialougePopup);
@@ -470,74 +471,74 @@ public class GameManager : MonoBehaviour
 	}
 	/// <summary>
 	/// Each level sets its timer, its minimap state and its objective text. Levels 0, 1, 2, 8 and 9
-	/// also show the top bar's cash text. For any l outside 0..9, no timer or text is set and the
-	/// objective close button never becomes clickable.
+	/// also show the top bar's cash text. For any levelNo outside 0..9, no timer or text is set and
+	/// the objective close button never becomes clickable.
 	/// </summary>
-	void setTime(int l)
+	void setTime(int levelNo)
 	{
-		switch (l)
+		switch (levelNo)
 		{
 			case 0:
 				topBar.transform.GetChild(1).gameObject.SetActive(true);
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(2,59);
-				StartCoroutine(MyText1("Widthdraw some money from Atm"));
+				StartCoroutine(typeObjective("Widthdraw some money from Atm"));
 				break;
 			case 1:
 				topBar.transform.GetChild(1).gameObject.SetActive(true);
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(2,59);
-				StartCoroutine(MyText1("Pick cart and purchase two items ( Juice & Fish Meat )."));
+				StartCoroutine(typeObjective("Pick cart and purchase two items ( Juice & Fish Meat )."));
 				break;
 			case 2:
 				topBar.transform.GetChild(1).gameObject.SetActive(true);
 				miniMapOff(false);
 				timerObj.GetComponent<timeReverse>().setTime(1,30);
-				StartCoroutine(MyText1("Make the bill of purchased items."));
+				StartCoroutine(typeObjective("Make the bill of purchased items."));
 				break;
 			case 3:
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(3,59);
-				StartCoroutine(MyText1("pick items from floor and place them to reck."));
+				StartCoroutine(typeObjective("pick items from floor and place them to reck."));
 				break;
 			case 4:
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(3,30);
-				StartCoroutine(MyText1("Pick juice bottles and place these bottle into frige."));
+				StartCoroutine(typeObjective("Pick juice bottles and place these bottle into frige."));
 				break;
 			case 5:
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(1,30);
-				StartCoroutine(MyText1("Lady needs some help,Arrest the thief"));
+				StartCoroutine(typeObjective("Lady needs some help,Arrest the thief"));
 				break;
 			case 6:
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(2,30);
-				StartCoroutine(MyText1("Pick the carts from different points, place them to right position."));
+				StartCoroutine(typeObjective("Pick the carts from different points, place them to right position."));
 				break;
 			case 7:
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(2,30);
-				StartCoroutine(MyText1("Pick garbage from floor and put into this trash box."));
+				StartCoroutine(typeObjective("Pick garbage from floor and put into this trash box."));
 				break;
 			case 8:
 				topBar.transform.GetChild(1).gameObject.SetActive(true);
 				miniMapOff(true);
 				timerObj.GetComponent<timeReverse>().setTime(1,30);
-				StartCoroutine(MyText1("Pick cart and purchase two pizzas"));
+				StartCoroutine(typeObjective("Pick cart and purchase two pizzas"));
 				break;
 			case 9:
 				topBar.transform.GetChild(1).gameObject.SetActive(true);
 				miniMapOff(false);
 				timerObj.GetComponent<timeReverse>().setTime(1,30);
-				StartCoroutine(MyText1("Make the bill of purchased items"));
+				StartCoroutine(typeObjective("Make the bill of purchased items"));
 				break;
 		}
 	}
 
 	public void setMove(float m_MovingTurnSpeed,float m_StationaryTurnSpeed)
 	{
-		Players[l].GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>().setMoment(m_MovingTurnSpeed,m_StationaryTurnSpeed);
+		Players[levelNo].GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>().setMoment(m_MovingTurnSpeed,m_StationaryTurnSpeed);
 	}
 
 	public void setTargetmap(GameObject g)
@@ -551,7 +552,7 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Only "time" is handled; any other value just prints. It resets the countdown bar to full so
-	/// the next time-up dialog drains from 1, restarts the timer and sets c to 1 again.
+	/// the next time-up dialog drains from 1, restarts the timer and sets timeUpOnce to 1 again.
 	/// </summary>
 	public void watchVideoButton(string value)
 	{
@@ -563,7 +564,7 @@ public class GameManager : MonoBehaviour
 				watchVideoDialouge.SetActive(false);
 				watchVideoDialouge.transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = 1;
 				timerWatch = false;
-				switch (l)
+				switch (levelNo)
 				{
 					case 0:
 						timerObj.GetComponent<timeReverse>().setTime(2, 59);
@@ -617,7 +618,7 @@ public class GameManager : MonoBehaviour
 						break;
 				}
 				timerObj.GetComponent<timeReverse>().start();
-				c = 1;
+				timeUpOnce = 1;
 				break;
 		}
 	}
