@@ -28,15 +28,15 @@ public class BuyerController : MonoBehaviour
     public GameObject money;
     public GameObject range;
 
-    private int i = 0;
+    private int digitCount = 0;
     private int cashAmount = 0;
 
-    private string code2 = string.Empty;
+    private string code = string.Empty;
     System.Text.StringBuilder sb = new System.Text.StringBuilder();
     bool amountSection;
     bool increase;
-    int x;
-    int j;
+    int withdrawal;
+    int hintPresses;
     public AudioClip inc;
 
     int once = 1;
@@ -57,14 +57,14 @@ public class BuyerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Counts up 100 per frame until cashAmount reaches x, e.g. x = 500 shows 0, 100 ... 500 and
-        // stops at 500.
+        // Counts up 100 per frame until cashAmount reaches withdrawal, e.g. withdrawal = 500 shows
+        // 0, 100 ... 500 and stops at 500.
         if (increase == true)
         {
-            if (cashAmount < x)
+            if (cashAmount < withdrawal)
             {
                 GameManager.obj.GetComponent<AudioSource>().PlayOneShot(inc);
-                cashAmount = Math.Min(cashAmount + 100, x);
+                cashAmount = Math.Min(cashAmount + 100, withdrawal);
                 cash.GetComponent<Text>().text = string.Empty + cashAmount + " $";
                 increase = true;
             }
@@ -135,8 +135,8 @@ public class BuyerController : MonoBehaviour
         amountSection = false;
     }
     /// <summary>
-    /// Shared digit entry: up to 4 digits for the PIN, up to 5 for the amount; i counts typed
-    /// characters and gates both limits.
+    /// Shared digit entry: up to 4 digits for the PIN, up to 5 for the amount; digitCount counts
+    /// typed characters and gates both limits.
     /// </summary>
     public void enterCode(string digit)
     {
@@ -145,21 +145,21 @@ public class BuyerController : MonoBehaviour
         animationPlayer(gameObject, "codeEntering");
         if (amountSection == false)
         {
-            if (i < 4)
+            if (digitCount < 4)
             {
-                i++;
-                code2 = sb.Append(digit).ToString();
-                codeField.GetComponent<Text>().text = string.Empty + code2;
+                digitCount++;
+                code = sb.Append(digit).ToString();
+                codeField.GetComponent<Text>().text = string.Empty + code;
             }
         }
         if (amountSection == true)
         {
-            if (i < 5)
+            if (digitCount < 5)
             {
-                i++;
-                code2 = sb.Append(digit).ToString();
+                digitCount++;
+                code = sb.Append(digit).ToString();
 
-                amountField.GetComponent<Text>().text = string.Empty + code2;
+                amountField.GetComponent<Text>().text = string.Empty + code;
             }
         }
     }
@@ -172,23 +172,23 @@ public class BuyerController : MonoBehaviour
         if (amountSection == true)
         {
 
-            if (i > 0)
+            if (digitCount > 0)
             {
                 // Replaces the whole builder text with the string minus its last character,
-                // keeping sb and code2 in step.
-                code2 = sb.Replace(sb.ToString(), code2.Remove(code2.Length - 1, 1)).ToString();
-                amountField.GetComponent<Text>().text = string.Empty + code2;
-                i--;
+                // keeping sb and code in step.
+                code = sb.Replace(sb.ToString(), code.Remove(code.Length - 1, 1)).ToString();
+                amountField.GetComponent<Text>().text = string.Empty + code;
+                digitCount--;
             }
         }
 
         if (amountSection == false)
         {
-            if (i > 0)
+            if (digitCount > 0)
             {
-                code2 = sb.Replace(sb.ToString(), code2.Remove(code2.Length - 1, 1)).ToString();
-                codeField.GetComponent<Text>().text = string.Empty + code2;
-                i--;
+                code = sb.Replace(sb.ToString(), code.Remove(code.Length - 1, 1)).ToString();
+                codeField.GetComponent<Text>().text = string.Empty + code;
+                digitCount--;
             }
         }
     }
@@ -204,32 +204,33 @@ public class BuyerController : MonoBehaviour
         if (amountSection == true)
         {
 
-            if (code2.Length > 0)
+            if (code.Length > 0)
             {
                 // Digits only reach here, but five digits still fit int; any out-of-range value
                 // falls to the range message.
-                x = int.Parse(code2);
+                withdrawal = int.Parse(code);
             }
 
-            // Accepted amounts 500 to 3000 inclusive; the count-up in Update then runs up to x.
-            if (code2.Length > 0 && x <= 3000 && x >= 500)
+            // Accepted amounts 500 to 3000 inclusive; the count-up in Update then runs up to
+            // withdrawal.
+            if (code.Length > 0 && withdrawal <= 3000 && withdrawal >= 500)
             {
-                balance -= x;
+                balance -= withdrawal;
                 GameManager.obj.EnablerDisabler(money, true);
                 GetComponent<IKControl>().enabled = true;
                 increase = true;
                 nulling();
-                i = 0;
-                amountField.GetComponent<Text>().text = string.Empty + code2;
+                digitCount = 0;
+                amountField.GetComponent<Text>().text = string.Empty + code;
             }
             else
             {
                 GameManager.obj.EnablerDisabler(range, true);
-                if (i > 0)
+                if (digitCount > 0)
                 {
-                    i = 0;
+                    digitCount = 0;
                     nulling();
-                    amountField.GetComponent<Text>().text = string.Empty + code2;
+                    amountField.GetComponent<Text>().text = string.Empty + code;
                 }
             }
             balanceField.GetComponent<Text>().text = "Balance" + balance;
@@ -237,7 +238,7 @@ public class BuyerController : MonoBehaviour
         if (amountSection == false)
         {
             // PIN check is an exact string match including leading zeros.
-            if (password == code2)
+            if (password == code)
             {
                 GameManager.obj.EnablerDisabler(codeField, false);
                 GameManager.obj.EnablerDisabler(amountField, true);
@@ -245,20 +246,20 @@ public class BuyerController : MonoBehaviour
                 GameManager.obj.EnablerDisabler(amounts, true);
 
                 nulling();
-                codeField.GetComponent<Text>().text = string.Empty + code2;
+                codeField.GetComponent<Text>().text = string.Empty + code;
                 amountSection = true;
-                i = 0;
+                digitCount = 0;
             }
             else
             {
                 // A wrong PIN only shows the message and clears when something was typed; an empty
                 // Enter does nothing.
-                if (i > 0)
+                if (digitCount > 0)
                 {
-                    i = 0;
+                    digitCount = 0;
                     GameManager.obj.EnablerDisabler(msg, true);
                     nulling();
-                    codeField.GetComponent<Text>().text = string.Empty + code2;
+                    codeField.GetComponent<Text>().text = string.Empty + code;
 
                 }
             }
@@ -268,7 +269,7 @@ public class BuyerController : MonoBehaviour
     public void Exit()
     {
         animationPlayer(gameObject, "codeEntering");
-        if (code2.Length != 0)
+        if (code.Length != 0)
         {
             nulling();
         }
@@ -276,7 +277,7 @@ public class BuyerController : MonoBehaviour
     public void otherAmount()
     {
         animationPlayer(gameObject, "codeEntering");
-        if (code2.Length != 0)
+        if (code.Length != 0)
         {
             nulling();
         }
@@ -288,41 +289,41 @@ public class BuyerController : MonoBehaviour
         animationPlayer(gameObject, "codeEntering");
         GameManager.obj.EnablerDisabler(range, false);
 
-        if (code2.Length != 0)
+        if (code.Length != 0)
         {
             nulling();
         }
-        code2 = sb.Append(value).ToString();
-        amountField.GetComponent<Text>().text = string.Empty + code2;
-        // Preset amounts set i to their length so ClearCode and the 5-digit limit act on them like
-        // typed digits.
-        i = value.Length;
+        code = sb.Append(value).ToString();
+        amountField.GetComponent<Text>().text = string.Empty + code;
+        // Preset amounts set digitCount to their length so ClearCode and the 5-digit limit act on
+        // them like typed digits.
+        digitCount = value.Length;
     }
     /// <summary>
-    /// Each call flips the hint's visibility; j parity holds the state.
+    /// Each call flips the hint's visibility; hintPresses parity holds the state.
     /// </summary>
     public void passwordHint()
     {
-        if (j % 2 == 0)
+        if (hintPresses % 2 == 0)
         {
             GameManager.obj.EnablerDisabler(hint, true);
-            j++;
+            hintPresses++;
         }
         else
         {
             GameManager.obj.EnablerDisabler(hint, false);
-            j++;
+            hintPresses++;
         }
     }
 
     /// <summary>
-    /// Empties code2 and the builder, and sets the digit count i back to 0; code2 ends as an empty
-    /// string, not null.
+    /// Empties code and the builder, and sets digitCount back to 0; code ends as an empty string,
+    /// not null.
     /// </summary>
     void nulling()
     {
-        i = 0;
-        code2 = sb.Replace(sb.ToString(), null).ToString();
+        digitCount = 0;
+        code = sb.Replace(sb.ToString(), null).ToString();
     }
     void animationPlayer(GameObject gb, string name)
     {

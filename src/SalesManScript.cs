@@ -24,7 +24,7 @@ public class SalesManScript : MonoBehaviour
 	int objNum ;
 	StringBuilder sb = new StringBuilder();
 	Vector3 temp;
-	string code2;
+	string code;
 	int number1;
 	int sum;
 	int equal;
@@ -123,9 +123,9 @@ public class SalesManScript : MonoBehaviour
 			// cannot overflow.
 			if (count < 7 ) {
 				count++;
-				code2 = sb.Append (digit).ToString ();
-				calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code2;
-				number1 = int.Parse(code2);
+				code = sb.Append (digit).ToString ();
+				calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code;
+				number1 = int.Parse(code);
 			}
 	}
 	public void onOperatorEnter(string op)
@@ -144,19 +144,19 @@ public class SalesManScript : MonoBehaviour
 	public void onClear()
 	{
 		if (count > 0) {
-			// Drops the last typed digit. When count is above zero, code2 holds at least one
+			// Drops the last typed digit. When count is above zero, code holds at least one
 			// character.
-			code2 = sb.Replace (sb.ToString (), code2.Remove (code2.Length - 1)).ToString ();
-			calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code2;
-			number1 = code2.Length > 0 ? int.Parse (code2) : 0;
+			code = sb.Replace (sb.ToString (), code.Remove (code.Length - 1)).ToString ();
+			calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code;
+			number1 = code.Length > 0 ? int.Parse (code) : 0;
 			count--;
 		}
 	}
 	public void onEqual()
 	{
-		calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code2;
+		calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty + code;
 		animationPlayer (gameObject, "codeEntering");
-		if (!string.IsNullOrEmpty (code2)) {
+		if (!string.IsNullOrEmpty (code)) {
 			nulling ();
 			// A correct price hides that cart item and ticks its slot on the calculator. After the
 			// second item, sum is forced to 250.
@@ -187,10 +187,10 @@ public class SalesManScript : MonoBehaviour
 	}
 	private void nulling()
 	{
-		if (!string.IsNullOrEmpty (code2)) {
+		if (!string.IsNullOrEmpty (code)) {
 			count = 0;
 			// Replacing the whole content with null leaves the builder empty.
-			code2 = sb.Replace (sb.ToString (), null).ToString ();
+			code = sb.Replace (sb.ToString (), null).ToString ();
 		}
 
 	}

@@ -23,7 +23,7 @@ public class SalesManScript2 : MonoBehaviour
     public GameObject[] cartThings;
     int objNum;
     Vector3 temp;
-    string code2;
+    string code;
     private StringBuilder sb = new StringBuilder();
     int number1;
     int i = 1;
@@ -116,10 +116,10 @@ public class SalesManScript2 : MonoBehaviour
         if (count < 7)
         {
             count++;
-            code2 = sb.Append(digit).ToString();
-            calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code2;
+            code = sb.Append(digit).ToString();
+            calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code;
             // onClear parses number1 again from what is left, and onEqual compares against it.
-            number1 = int.Parse(code2);
+            number1 = int.Parse(code);
         }
     }
     public void onEqual()
@@ -129,11 +129,11 @@ public class SalesManScript2 : MonoBehaviour
             try
             {
                 animationPlayer(gameObject, "codeEntering");
-                calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code2;
-                print(code2);
-                // code2 is null or empty until a digit is typed, so Equal with nothing typed does
+                calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code;
+                print(code);
+                // code is null or empty until a digit is typed, so Equal with nothing typed does
                 // nothing.
-                if (!string.IsNullOrEmpty(code2))
+                if (!string.IsNullOrEmpty(code))
                 {
                     nulling();
                     // A match hides the item and ticks its calculator row; the second match sets
@@ -176,11 +176,11 @@ public class SalesManScript2 : MonoBehaviour
         {
             if (count > 0)
             {
-                // Same last-character removal as the cash machine; the catch covers code2 being
+                // Same last-character removal as the cash machine; the catch covers code being
                 // null or empty.
-                code2 = sb.Replace(sb.ToString(), code2.Remove(code2.Length - 1, 1)).ToString();
-                calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code2;
-                number1 = code2.Length > 0 ? int.Parse(code2) : 0;
+                code = sb.Replace(sb.ToString(), code.Remove(code.Length - 1, 1)).ToString();
+                calculator.transform.GetChild(0).gameObject.GetComponent<Text>().text = string.Empty + code;
+                number1 = code.Length > 0 ? int.Parse(code) : 0;
                 count--;
             }
         }
@@ -226,11 +226,11 @@ public class SalesManScript2 : MonoBehaviour
     }
     void nulling()
     {
-        // Throws when code2 is null; callers check or catch first.
-        if (code2.Length != 0)
+        // Throws when code is null; callers check or catch first.
+        if (code.Length != 0)
         {
             count = 0;
-            code2 = sb.Replace(sb.ToString(), null).ToString();
+            code = sb.Replace(sb.ToString(), null).ToString();
         }
     }
     void animationPlayer(GameObject gb, string name)
