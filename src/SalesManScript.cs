@@ -20,7 +20,7 @@ public class SalesManScript : MonoBehaviour
 	private string s;
 	int a = 1;
 	public GameObject[] cartThings;
-	int mat;
+	int price;
 	int objNum ;
 	StringBuilder sb = new StringBuilder();
 	Vector3 temp;
@@ -37,7 +37,7 @@ public class SalesManScript : MonoBehaviour
 		objNum = 0;
 		// Price of the first cart item; onEqual raises it to 150 for the second, so the full bill
 		// is 100 + 150 = 250.
-		mat = 100;
+		price = 100;
 
 
 		GameManager.obj.topBarCash (PlayerPrefs.GetInt("cash"));
@@ -86,7 +86,7 @@ public class SalesManScript : MonoBehaviour
 		cartThings [objNum].GetComponent<Animation> ().Play ("ObjectMoveIn");
 		// Child 2 of cartThings is the price label, so objNum may only reach 1 without landing on
 		// the label.
-		cartThings [2].GetComponent<Text> ().text = mat + "$";
+		cartThings [2].GetComponent<Text> ().text = price + "$";
 
 	}
 	void setIkTarget(GameObject g,Transform head,Transform right,Transform left)
@@ -160,7 +160,7 @@ public class SalesManScript : MonoBehaviour
 			nulling ();
 			// A correct price hides that cart item and ticks its slot on the calculator. After the
 			// second item, sum is forced to 250.
-			if (mat == number1 && objNum <= 1) {
+			if (price == number1 && objNum <= 1) {
 				cartThings [objNum].SetActive (false);
 				calculator.transform.GetChild (2).transform.GetChild (objNum).gameObject.SetActive (true);
 				calculator.transform.GetChild (0).gameObject.GetComponent<Text> ().text = string.Empty;
@@ -171,15 +171,15 @@ public class SalesManScript : MonoBehaviour
 				}
 			}
 			// Any wrong total, checked before objNum advances, fails the level at once.
-			if (mat != number1 && objNum <= 1) {
+			if (price != number1 && objNum <= 1) {
 				print ("failder");
 				GameManager.obj.LevelFailed (true);
 			}
 			// Only after the first item does the second one come in, priced at 150.
-			if (mat == number1 && objNum < 1) {
+			if (price == number1 && objNum < 1) {
 
 				objNum++;
-				mat = 150;
+				price = 150;
 				next4 ();
 			}
 			print (objNum);

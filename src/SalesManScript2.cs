@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Checkout scene: two cart items priced from mat are typed in turn on the calculator, and a
+/// Checkout scene: two cart items priced by prices are typed in turn on the calculator, and a
 /// correct pair totals 240.
 /// </summary>
 public class SalesManScript2 : MonoBehaviour
@@ -35,7 +35,7 @@ public class SalesManScript2 : MonoBehaviour
     /// <summary>
     /// Prices per item index; only indexes 0 and 1 are checked, and 140 + 100 gives the 240 total.
     /// </summary>
-    int[] mat = { 140, 100, 2, 5 };
+    int[] prices = { 140, 100, 2, 5 };
     bool check;
 
     void Start()
@@ -83,7 +83,7 @@ public class SalesManScript2 : MonoBehaviour
     {
         cartThings[objNum].GetComponent<Animation>().Play("ObjectMoveIn");
         // cartThings[4] is the price label, so cartThings needs at least five entries.
-        cartThings[4].GetComponent<Text>().text = mat[objNum] + "$";
+        cartThings[4].GetComponent<Text>().text = prices[objNum] + "$";
     }
     void setIkTarget(GameObject g, Transform head, Transform right, Transform left)
     {
@@ -138,7 +138,7 @@ public class SalesManScript2 : MonoBehaviour
                     nulling();
                     // A match hides the item and ticks its calculator row; the second match sets
                     // the 240 total that unlocks Ok.
-                    if (mat[objNum] == number1 && objNum <= 1)
+                    if (prices[objNum] == number1 && objNum <= 1)
                     {
                         cartThings[objNum].SetActive(false);
                         calculator.transform.GetChild(5).transform.GetChild(objNum).gameObject.SetActive(true);
@@ -150,14 +150,14 @@ public class SalesManScript2 : MonoBehaviour
                         }
                     }
                     // Any mismatch on item 0 or 1 fails the level at once.
-                    if (mat[objNum] != number1 && objNum <= 1)
+                    if (prices[objNum] != number1 && objNum <= 1)
                     {
                         print("failed");
                         GameManager.obj.LevelFailed(true);
                     }
 
                     // Advances only from item 0, so item 1 is the last.
-                    if (mat[objNum] == number1 && objNum < 1)
+                    if (prices[objNum] == number1 && objNum < 1)
                     {
                         objNum++;
                         next4();
