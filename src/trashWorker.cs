@@ -17,8 +17,8 @@ public class trashWorker : MonoBehaviour
 
     private int thingNumber;
 
-    private bool check;
-    private bool check2;
+    private bool measureToFloor;
+    private bool measureToDemo;
     private bool check3;
 
 
@@ -35,15 +35,15 @@ public class trashWorker : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (check)
+        if (measureToFloor)
         {
-            // Distance is only refreshed while a check flag is set; otherwise the last value stays
+            // Distance is only refreshed while a measure flag is set; otherwise the last value stays
             // and is reused for the tests below.
             distance = Vector3.Distance(gameObject.transform.position, onFloor[thingNumber].transform.position);
             print(distance);
         }
 
-        if (check2)
+        if (measureToDemo)
         {
             distance = Vector3.Distance(gameObject.transform.position, onDemo[thingNumber].transform.position);
             print(distance);
@@ -53,7 +53,7 @@ public class trashWorker : MonoBehaviour
         // Invoke run only once per pick.
         if(distance <= 1.2f && GameManager.isPicked)
         {
-            check = false;
+            measureToFloor = false;
             GameManager.isPicked = false;
             GetComponent<Animator>().Play("R");
             Invoke("controlBack", 1.5f);
@@ -61,7 +61,7 @@ public class trashWorker : MonoBehaviour
 
         if (distance <= 1.2f && GameManager.isDemoPick)
         {
-            check2 = false;
+            measureToDemo = false;
             GameManager.isDemoPick = false;
             GetComponent<Animator>().Play("Picking UpHalf");
             Invoke("controlBack2", 1f);
@@ -99,7 +99,7 @@ public class trashWorker : MonoBehaviour
         onHand.SetActive(true);
         onDemo[thingNumber].SetActive(true);
         // From here the distance is measured to the demo spot instead of the floor item.
-        check2 = true;
+        measureToDemo = true;
         GameManager.obj.setDistanceRuntime(2.5f);
         GameManager.obj.setHeightRuntime(1.5f);
     }
@@ -153,7 +153,7 @@ public class trashWorker : MonoBehaviour
             onFloor[thingNumber].SetActive(true);
             onFloor[thingNumber].GetComponent<bl_MiniMapItem>().enabled = true;
             GameManager.obj.setMove(360, 180);
-            check = true;
+            measureToFloor = true;
         }
 
         if (col.gameObject.tag == "trashBox" && check3)

@@ -20,8 +20,8 @@ public class workerSetting : MonoBehaviour
     int thingNumber;
     int actionState = 1;
 
-    bool check;
-    bool check2;
+    bool cartPickReady;
+    bool carrying;
 
     Vector3 temp;
     void Start () {
@@ -31,18 +31,18 @@ public class workerSetting : MonoBehaviour
 
     void Update () {
         frigekholo ();
-        if (GameManager.isPicked && actionState == 1 && check){
+        if (GameManager.isPicked && actionState == 1 && cartPickReady){
             GetComponent<selectObjects>().enabled = false; GameManager.isPicked = false;
-            actionState = 2; check = false;
+            actionState = 2; cartPickReady = false;
             // The head and right hand aim at the cart item, and the left hand target is cleared.
             setIkTarget(thingOnCart[thingNumber].transform, thingOnCart[thingNumber].transform, null);
             GetComponent<Animator>().Play("Picking UpHalf");
             Invoke ("controlsBackByCart", 1.0f);
             GetComponent<selectObjects>().enabled = false;
         }
-        if (GameManager.isDemoPick && actionState == 1 && check2) {
+        if (GameManager.isDemoPick && actionState == 1 && carrying) {
             GetComponent<selectObjects>().enabled = false; GameManager.isDemoPick = false;
-            check2 = false;
+            carrying = false;
             GetComponent<Animator>().Play ("place");
             Invoke ("controlsBackByDoor", 1.0f);
         }
@@ -60,8 +60,8 @@ public class workerSetting : MonoBehaviour
         GetComponent<selectObjects>().enabled = true;
         GameManager.obj.cameraSetSelectionObj(cameras[0]);
 		thingForDemo [thingNumber].SetActive(true);
-		// check2 gates both the frigeDoorStep trigger and the place branch in Update.
-		check2 = true;
+		// carrying gates both the frigeDoorStep trigger and the place branch in Update.
+		carrying = true;
         actionState = 1;
     }
     void controlsBackByDoor() {
@@ -74,7 +74,7 @@ public class workerSetting : MonoBehaviour
 		thingForDemo [thingNumber].SetActive (false);
         thingOnHand.SetActive (false);
         GetComponent<Rigidbody>().isKinematic = false;
-        check = true;
+        cartPickReady = true;
         // step returns to 2 so that touching the cart again starts the next item.
         actionState = 1; step = 2;
         // On the third item thingNumber stays 2, the doors play their closing clips, and the level
@@ -98,7 +98,7 @@ public class workerSetting : MonoBehaviour
     void OnCollisionEnter (Collision col) {
         if (col.gameObject.name == "cart" && step == 2) {
             step = 3;
-            check = true;
+            cartPickReady = true;
             GameManager.obj.controls(false, false);
             GameManager.obj.fadeIn(0.3f);
             GameManager.obj.mainCameraOnoff(false);
@@ -120,7 +120,7 @@ public class workerSetting : MonoBehaviour
     }
 
     void OnTriggerEnter (Collider col) {
-        if (col.gameObject.name == "frigeDoorStep" && check2) {
+        if (col.gameObject.name == "frigeDoorStep" && carrying) {
             GameManager.obj.controls(false, false);
             GameManager.obj.fadeIn(0.3f);
             transform.position = col.gameObject.transform.position;
