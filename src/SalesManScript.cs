@@ -18,7 +18,7 @@ public class SalesManScript : MonoBehaviour
 	public GameObject[] okCancel;
 	public GameObject cart;
 	private string s;
-	int a = 1;
+	int totalOnce = 1;
 	public GameObject[] cartThings;
 	int price;
 	int objNum ;
@@ -31,7 +31,7 @@ public class SalesManScript : MonoBehaviour
 	string opp;
 	int i = 1;
 	int count;
-	bool check;
+	bool billed;
 	void Start()
 	{
 		objNum = 0;
@@ -98,8 +98,9 @@ public class SalesManScript : MonoBehaviour
 
 	void Update ()
 	{
-		// The flag a makes this block run once, on the first frame after both items are paid.
-		if (sum == 250&&check&&a==1)
+		// The flag totalOnce makes this block run once, on the first frame after both items are
+		// paid.
+		if (sum == 250&&billed&&totalOnce==1)
 		{
 			okCancel [0].SetActive (true);
 			okCancel [1].SetActive (false);
@@ -107,7 +108,7 @@ public class SalesManScript : MonoBehaviour
 			calculator.transform.GetChild(2).transform.GetChild(2).gameObject.SetActive(true);
 			calculator.transform.GetChild(2).GetComponent<Text>().text = sum + "$";
 			cart.GetComponent<Animation> ().Play ("cartout");
-			a++;
+			totalOnce++;
 		}
 	}
 	void complete()
@@ -167,7 +168,7 @@ public class SalesManScript : MonoBehaviour
 				nulling ();
 				if (objNum == 1) {
 					sum = 250;
-					check = true;
+					billed = true;
 				}
 			}
 			// Any wrong total, checked before objNum advances, fails the level at once.
@@ -201,7 +202,7 @@ public class SalesManScript : MonoBehaviour
 	}
 	public void onOk()
 	{
-		if (sum == 250 && check)
+		if (sum == 250 && billed)
 		{
 			cart.SetActive (false);
 			iTween.ScaleTo (calculator, iTween.Hash ("x",0,"y",0,"time",0.5f));

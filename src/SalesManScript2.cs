@@ -28,7 +28,7 @@ public class SalesManScript2 : MonoBehaviour
     int number1;
     int i = 1;
     int sum;
-    int a = 1;
+    int totalOnce = 1;
     int equal;
     string opp;
     int count;
@@ -36,7 +36,7 @@ public class SalesManScript2 : MonoBehaviour
     /// Prices per item index; only indexes 0 and 1 are checked, and 140 + 100 gives the 240 total.
     /// </summary>
     int[] prices = { 140, 100, 2, 5 };
-    bool check;
+    bool billed;
 
     void Start()
     {
@@ -94,10 +94,10 @@ public class SalesManScript2 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // a makes the total display and cart exit run only once.
-        if (sum == 240 && check == true)
+        // totalOnce makes the total display and cart exit run only once.
+        if (sum == 240 && billed == true)
         {
-            if (a == 1)
+            if (totalOnce == 1)
             {
                 okCancel[0].SetActive(true);
                 okCancel[1].SetActive(false);
@@ -105,7 +105,7 @@ public class SalesManScript2 : MonoBehaviour
                 calculator.transform.GetChild(5).transform.GetChild(4).gameObject.SetActive(true);
                 calculator.transform.GetChild(5).GetComponent<Text>().text = sum + "$";
                 cart.GetComponent<Animation>().Play("cartout");
-                a++;
+                totalOnce++;
             }
         }
     }
@@ -146,7 +146,7 @@ public class SalesManScript2 : MonoBehaviour
                         if (objNum == 1)
                         {
                             sum = 240;
-                            check = true;
+                            billed = true;
                         }
                     }
                     // Any mismatch on item 0 or 1 fails the level at once.
@@ -198,7 +198,7 @@ public class SalesManScript2 : MonoBehaviour
     /// </summary>
     public void onOk()
     {
-        if (sum == 240 && check == true)
+        if (sum == 240 && billed == true)
         {
             cart.SetActive(false);
             iTween.ScaleTo(calculator, iTween.Hash("x", 0, "y", 0, "time", 0.5f));

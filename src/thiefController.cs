@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class thiefController : MonoBehaviour {
     public GameObject[] target;
-    int t=0;
+    int targetIndex=0;
 	void Start () {
-        t = UnityEngine.Random.Range(0,15);
+        targetIndex = UnityEngine.Random.Range(0,15);
         change();
         // Picks a new waypoint every twenty seconds, and also whenever a "Reach" trigger is
         // entered.
@@ -19,12 +19,12 @@ public class thiefController : MonoBehaviour {
         GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
         // The index range is 0 to 13, so target needs at least 14 entries. Entries past index 13
         // are only ever deactivated.
-        t = UnityEngine.Random.Range(0, 14);
-        target[t].SetActive(true);
+        targetIndex = UnityEngine.Random.Range(0, 14);
+        target[targetIndex].SetActive(true);
         // Only the chosen waypoint stays active.
         for (int a = 0; a < target.Length; a++)
         {
-            if (a == t)
+            if (a == targetIndex)
             {
                 target[a].SetActive(true);
             }
@@ -34,7 +34,7 @@ public class thiefController : MonoBehaviour {
             }
 
         }
-        GetComponent<UnityStandardAssets.Characters.ThirdPerson.AICharacterControl>().SetTarget(target[t].transform);
+        GetComponent<UnityStandardAssets.Characters.ThirdPerson.AICharacterControl>().SetTarget(target[targetIndex].transform);
     }
 	void Update () {
 		
