@@ -37,8 +37,8 @@ public class trashWorker : MonoBehaviour
     {
         if (measureToFloor)
         {
-            // Distance is only refreshed while a measure flag is set; otherwise the last value stays
-            // and is reused for the tests below.
+            // Distance is only refreshed while a measure flag is set; otherwise the last value
+            // stays and is reused for the tests below.
             distance = Vector3.Distance(gameObject.transform.position, onFloor[thingNumber].transform.position);
             print(distance);
         }

@@ -50,7 +50,7 @@ public class workerCart : MonoBehaviour
             setIkTarget(null, carts[thingNumber].transform.GetChild(0).transform, carts[thingNumber].transform.GetChild(1).transform);
             // Parenting makes the cart follow the worker; the local position then puts it one unit
             // in front.
-            carts[thingNumber].transform.SetParent(transform.gameObject.transform); // 캐릭터에 붙히기
+            carts[thingNumber].transform.SetParent(transform); // 캐릭터에 붙히기
 
             //카트위치 잡아주기
             carts[thingNumber].transform.localPosition = new Vector3(0f, 0f, 1);
