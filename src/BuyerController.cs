@@ -220,7 +220,6 @@ public class BuyerController : MonoBehaviour
                 GetComponent<IKControl>().enabled = true;
                 increase = true;
                 nulling();
-                digitCount = 0;
                 amountField.GetComponent<Text>().text = string.Empty + code;
             }
             else
@@ -228,7 +227,6 @@ public class BuyerController : MonoBehaviour
                 GameManager.obj.EnablerDisabler(range, true);
                 if (digitCount > 0)
                 {
-                    digitCount = 0;
                     nulling();
                     amountField.GetComponent<Text>().text = string.Empty + code;
                 }
@@ -248,7 +246,6 @@ public class BuyerController : MonoBehaviour
                 nulling();
                 codeField.GetComponent<Text>().text = string.Empty + code;
                 amountSection = true;
-                digitCount = 0;
             }
             else
             {
@@ -256,7 +253,6 @@ public class BuyerController : MonoBehaviour
                 // Enter does nothing.
                 if (digitCount > 0)
                 {
-                    digitCount = 0;
                     GameManager.obj.EnablerDisabler(msg, true);
                     nulling();
                     codeField.GetComponent<Text>().text = string.Empty + code;

@@ -138,7 +138,6 @@ public class SalesManScript : MonoBehaviour
 		case "+":
 			sum += number1;
 			number1 = 0;
-			count = 0;
 			break;
 		}
 	}
